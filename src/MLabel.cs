@@ -1,0 +1,4 @@
+public class MLabel : MUIComponent
+{
+    public string text;
+}
