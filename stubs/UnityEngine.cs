@@ -344,17 +344,18 @@ internal static class Engine
     {
         Time.time += Time.deltaTime;
         each("Start", false);
-        foreach (GameObject g in GameObject.all.ToArray())
-        {
-            Camera cam = g.GetComponent<Camera>();
-            Collider2D hit = Input.mouseDown && cam != null && g.live ? Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), default).collider : null;
-            if (hit != null)
+        if (Input.mouseDown)
+            foreach (GameObject g in GameObject.all.ToArray())
             {
-                pressed = hit.gameObject;
-                pressed.SendMessage("OnMouseDown");
-                break;
+                Camera cam = g.GetComponent<Camera>();
+                Collider2D hit = cam != null && g.live ? Physics2D.Raycast(cam.ScreenToWorldPoint(Input.mousePosition), default).collider : null;
+                if (hit != null)
+                {
+                    pressed = hit.gameObject;
+                    pressed.SendMessage("OnMouseDown");
+                    break;
+                }
             }
-        }
         if (Input.mouseUp && pressed != null) pressed.SendMessage("OnMouseUp");
         each("Update", true);
         foreach (var i in invokes.ToArray())
