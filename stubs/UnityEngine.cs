@@ -356,7 +356,11 @@ internal static class Engine
                     break;
                 }
             }
-        if (Input.mouseUp && pressed != null) pressed.SendMessage("OnMouseUp");
+        if (Input.mouseUp && pressed != null)
+        {
+            pressed.SendMessage("OnMouseUp");
+            pressed = null;
+        }
         each("Update", true);
         foreach (var i in invokes.ToArray())
             if (i.Item3 <= Time.time)
