@@ -31,7 +31,7 @@ public class Game : MScene
         // 4..20.
         for (int i = 0; i < ((MApplication.instance.currentLevel)*5+5); i++)
         {
-            Instantiate(build, new Vector3(i * 4+4, 0, 1), new Quaternion(0, 0, 0, 0));
+            Instantiate(build, new Vector3(i * 4+4, 0, 1), Quaternion.identity);
         }
         // The camera stays half a view width inside -6.4..19.2, e.g. a width of 12.8 gives
         // 0..12.8.
@@ -104,6 +104,7 @@ public class Game : MScene
     }
     public void HidePause()
     {
+        getButton("PauseBtn").collider2D.enabled = true;
         MApplication.instance.pause = false;
         pause.active = false;
     }
@@ -150,6 +151,10 @@ public class Game : MScene
             // Only a loss freezes time, which also turns off the Space screenshot.
             Time.timeScale = 0;
         }
+    }
+    void OnDestroy()
+    {
+        Time.timeScale = 1;
     }
     void Update()
     {

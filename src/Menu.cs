@@ -11,7 +11,7 @@ public class Menu : MScene
         // Music is created only when no "Music" object exists, and the name lets later visits find
         // it.
         if (GameObject.Find("Music")== null)
-        Instantiate(music, Vector3.zero, new Quaternion(0, 0, 0, 0)).name ="Music";
+        Instantiate(music, Vector3.zero, Quaternion.identity).name ="Music";
 
 	}
     public GameObject exitContainer;

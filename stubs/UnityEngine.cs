@@ -251,7 +251,7 @@ public struct Vector3
 
 public struct Quaternion
 {
-    public Quaternion(float x, float y, float z, float w) { }
+    public static readonly Quaternion identity;
 }
 
 public struct Color

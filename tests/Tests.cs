@@ -10,12 +10,7 @@ using static UnityEngine.GameObject;
 
 static class Play
 {
-    // A loss leaves time stopped, so each test starts it again.
-    public static string load(string scene, int level = 0)
-    {
-        Time.timeScale = 1;
-        return run("load " + scene + " " + level);
-    }
+    public static string load(string scene, int level = 0) { return run("load " + scene + " " + level); }
     public static Game game { get { return Camera.main.GetComponent<Game>(); } }
     public static string win = Localization.getText("win"), lose = Localization.getText("lose");
 }
@@ -127,6 +122,7 @@ public class LevelTests
         Assert.DoesNotContain(lose, run("wait 6"));
         game.nextSquirrle();
         Assert.Contains(lose, run("wait 1"));
+        Assert.EndsWith("0/2", run("click 440 160") + run("wait 7"));
     }
 
     [Fact]
@@ -224,7 +220,7 @@ public class PauseTests
         run("key Escape");
         Assert.NotNull(Find("pause"));
         run("key Escape");
-        Assert.False(MApplication.instance.pause || Find("pause") != null);
+        Assert.False(MApplication.instance.pause || Find("pause") != null || !Find("PauseBtn").collider2D.enabled);
         game.Complete(true, 3);
         Assert.StartsWith("level: Levels", run("key Escape"));
     }
