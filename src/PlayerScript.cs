@@ -93,8 +93,7 @@ public class PlayerScript : MonoBehaviour
                 posConnectInGlobal = Camera.main.ScreenToWorldPoint(pos);
                 // Tap offset from the hit object's position in world axes, used as the joint's
                 // connected anchor.
-                Vector2 t = Camera.main.ScreenToWorldPoint(pos) - hit.collider.gameObject.transform.position;
-                posConnect = t;
+                posConnect = Camera.main.ScreenToWorldPoint(pos) - hit.collider.gameObject.transform.position;
                 connect();
                 if (brushPoin != null)
                 {
@@ -133,7 +132,6 @@ public class PlayerScript : MonoBehaviour
         if (WinnerLine != null) { Destroy(WinnerLine); };
         if (brushPoin != null)
         {
-            Vector3 brushPos = brushPoin.transform.position;
             WinnerLine = new GameObject();
             LineRenderer lineRenderer = WinnerLine.AddComponent<LineRenderer>();
             lineRenderer.useWorldSpace = true;
