@@ -28,7 +28,7 @@ public class PlayerScript : MonoBehaviour
         rightBtn.onClick = (a) => { speedSweeng = 0; };
 
         brushPoin = new GameObject(); 
-        brushPoin.transform.position = new Vector3(0, 0, 0);
+        brushPoin.transform.position = Vector3.zero;
 	}
 	void Update ()
     {
@@ -136,7 +136,7 @@ public class PlayerScript : MonoBehaviour
             LineRenderer lineRenderer = WinnerLine.AddComponent<LineRenderer>();
             lineRenderer.useWorldSpace = true;
 
-            Color col = new Color(0, 0, 1);
+            Color col = Color.blue;
             lineRenderer.SetColors(col, col);
             lineRenderer.SetVertexCount(2);
             lineRenderer.SetPosition(0, createRopePos.transform.position);

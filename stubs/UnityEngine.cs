@@ -256,7 +256,7 @@ public struct Quaternion
 
 public struct Color
 {
-    public Color(float r, float g, float b) { }
+    public static readonly Color blue;
 }
 
 public struct Rect
