@@ -51,7 +51,7 @@ public class MPause : MScene
         menuBtn.renderer.sortingLayerName = "popup";
         resumeBtn.renderer.sortingLayerName = "popup";
         replayBtn.renderer.sortingLayerName = "popup";
-        MSprite spr = back.GetComponent(typeof(MSprite)) as MSprite;
+        MSprite spr = back.GetComponent<MSprite>();
         spr.scaleX = spr.scaleY = 1;
         // Centres the popup at world x, y = 0 and keeps its z.
         Vector3 v = this.transform.position;
