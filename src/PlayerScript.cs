@@ -8,7 +8,7 @@ public class PlayerScript : MonoBehaviour
     public GameObject createRopePos;
     Vector3 posConnect;
     bool flagCreateRope;
-    GameObject WinnerLine;
+    GameObject ropeLine;
     GameObject connectBody;
     Vector3 posConnectInGlobal;
     GameObject brushPoin;
@@ -129,11 +129,11 @@ public class PlayerScript : MonoBehaviour
     {
         
         // The line object is rebuilt every frame, so the previous one is destroyed first.
-        if (WinnerLine != null) { Destroy(WinnerLine); };
+        if (ropeLine != null) { Destroy(ropeLine); };
         if (brushPoin != null)
         {
-            WinnerLine = new GameObject();
-            LineRenderer lineRenderer = WinnerLine.AddComponent<LineRenderer>();
+            ropeLine = new GameObject();
+            LineRenderer lineRenderer = ropeLine.AddComponent<LineRenderer>();
             lineRenderer.useWorldSpace = true;
 
             Color col = Color.blue;
