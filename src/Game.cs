@@ -40,11 +40,11 @@ public class Game : MScene
         score = 0;
         // Bonuses are counted 0.1 s later. If none exist, maxScore is 0 and recountScore(0) wins
         // at once.
-        Invoke("kostyl", 0.1f);
+        Invoke("countBonuses", 0.1f);
 
     }
 
-    private void kostyl()
+    private void countBonuses()
     {
         flagStart = true;
         maxScore = GameObject.FindGameObjectsWithTag("Bonus").Length;
