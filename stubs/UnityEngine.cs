@@ -324,10 +324,9 @@ internal static class Engine
 
     internal static void send(Component c, string method, object value = null)
     {
-        Type t = c.GetType();
-        while (t != null && t.GetMethod(method, declared) == null)
-            t = t.BaseType;
-        MethodInfo m = t?.GetMethod(method, declared);
+        MethodInfo m = null;
+        for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
+            m = t.GetMethod(method, declared);
         m?.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
     }
     static void each(string method, bool started)
